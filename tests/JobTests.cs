@@ -89,6 +89,10 @@ public class JobTests {
 		Assert.StartsWith ("attack", Find ("FatZombiePrefab").GetComponent<Animation> ().playing);
 		Assert.InRange (Manager ().playerHealth, 150, 199);
 		Assert.Equal (Manager ().playerHealth, Find ("Health").GetComponent<Slider> ().value, 1f);
+		// attack2 keeps the zombie turned to the player.
+		Transform zombie = Engine.objects.First (o => o.GetComponent<Animation> () && o.GetComponent<Animation> ().playing == "attack2").transform;
+		Vector3 player = Find ("Player").transform.position;
+		Assert.Equal (Math.Atan2 (player.x - zombie.position.x, player.z - zombie.position.z) * 180 / Math.PI, zombie.rotation.y, 1);
 	}
 
 	[Fact]

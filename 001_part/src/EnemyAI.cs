@@ -53,7 +53,7 @@ public class EnemyAI : MonoBehaviour {
 					StartCoroutine (WaitASec (1.0f));
 				}else if(animType==2f){
 					agent.enabled=false;
-					myTransform.rotation = Quaternion.Slerp (myTransform.rotation, Quaternion.LookRotation(Player.position), rotationSpeed * Time.deltaTime);
+					myTransform.rotation = Quaternion.Slerp (myTransform.rotation, Quaternion.LookRotation(Player.position - myTransform.position), rotationSpeed * Time.deltaTime);
 					myTransform.animation.CrossFade("attack2");
 					StartCoroutine (WaitASecrendrertwo (1f));
 				}
@@ -144,6 +144,6 @@ public class EnemyAI : MonoBehaviour {
 	
 		yield return new WaitForSeconds(2.5f);
 		
-		myTransform.rotation=Quaternion.Slerp (myTransform.rotation,Quaternion.LookRotation(GameObject.Find("Player").transform.position), 5f*Time.deltaTime);
+		myTransform.rotation=Quaternion.Slerp (myTransform.rotation,Quaternion.LookRotation(GameObject.Find("Player").transform.position - myTransform.position), 5f*Time.deltaTime);
 	}
 }

@@ -179,8 +179,8 @@ public class Manager : MonoBehaviour {
 		target.text=deadZombies.ToString()+" / "+targetZombies.ToString();
 		
 		
-		// This adds one per call, whatever value dead has, so the stored count grows across games.
-		PlayerPrefs.SetInt("BestKill",PlayerPrefs.GetInt("BestKill")+1);
+		// The stored best is the most kills of a single game.
+		PlayerPrefs.SetInt("BestKill",Mathf.Max(PlayerPrefs.GetInt("BestKill"),deadZombies));
 		
 
 

@@ -113,6 +113,10 @@ namespace UnityEngine {
 			this.z = z;
 		}
 
+		public static Vector3 operator - (Vector3 a, Vector3 b) {
+			return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z);
+		}
+
 		public static float Distance (Vector3 a, Vector3 b) {
 			return (float)Math.Sqrt ((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
 		}
@@ -150,6 +154,10 @@ namespace UnityEngine {
 	public static class Mathf {
 		public static float Floor (float f) {
 			return (float)Math.Floor (f);
+		}
+
+		public static int Max (int a, int b) {
+			return Math.Max (a, b);
 		}
 
 		public static int FloorToInt (float f) {
