@@ -111,7 +111,7 @@ namespace UnityEngine {
 		public Quaternion rotation;
 
 		public void LookAt (Vector3 target) {
-			rotation = Quaternion.LookRotation (new Vector3 (target.x - position.x, target.y - position.y, target.z - position.z));
+			rotation = Quaternion.LookRotation (target - position);
 		}
 
 		public void Rotate (float x, float y, float z) {
