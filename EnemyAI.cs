@@ -9,7 +9,7 @@ public class EnemyAI : MonoBehaviour {
 	public Transform hit;
 	public AudioClip[] hitsound;
 	public float hp = 100f;
-	private Vector3 velositydamage;
+	private Vector3 velocityDamage;
 	public Transform myTransform; //this transform
 	public float moveSpeed = 3f;
 	public  float rotationSpeed = 3f;
@@ -25,7 +25,7 @@ public class EnemyAI : MonoBehaviour {
 	private NavMeshAgent agent;
 	private GameObject SpawningPoints;
 	public GameObject deadBody;
-	private int temp;
+	private int spawnPointIndex;
 	private Manager gameManager;
 	// Use this for initialization
 	private void Start () {
@@ -55,7 +55,7 @@ public class EnemyAI : MonoBehaviour {
 					agent.enabled=false;
 					myTransform.rotation = Quaternion.Slerp (myTransform.rotation, Quaternion.LookRotation(Player.position - myTransform.position), rotationSpeed * Time.deltaTime);
 					myTransform.animation.CrossFade("attack2");
-					StartCoroutine (WaitASecrendrertwo (1f));
+					StartCoroutine (WaitASecAfterAttackTwo (1f));
 				}
 				// Drain is per second (2 per second by default) and only runs while health is at
 				// least 5. One frame can still dip it just under, e.g. 5.01 - 2*0.02 = 4.97.
@@ -96,37 +96,37 @@ public class EnemyAI : MonoBehaviour {
 	void Reposition(){	
 		hp = 100;
 		isDeath = false;
-		if(gameObject.name=="FatZombiePrefab"){temp=0;}
-		else if(gameObject.name=="FemaleZombiePrefab"){temp = 1;}
-		else if(gameObject.name=="MaleZombiePrefab"){temp = 2;}
-		else if(gameObject.name=="FemaleZombie"){temp = 3;}
+		if(gameObject.name=="FatZombiePrefab"){spawnPointIndex=0;}
+		else if(gameObject.name=="FemaleZombiePrefab"){spawnPointIndex = 1;}
+		else if(gameObject.name=="MaleZombiePrefab"){spawnPointIndex = 2;}
+		else if(gameObject.name=="FemaleZombie"){spawnPointIndex = 3;}
 
 		// Level 1 uses SpawnPoint0-3 and levels 2-8 use SpawnPoint4-7. For example,
 		// MaleZombiePrefab on level 3 goes to SpawnPoint6.
 		if (PlayerPrefs.GetInt ("LevelNumber") == 1) {
 
 		} else if (PlayerPrefs.GetInt ("LevelNumber") == 2) {
-			temp=temp+4;
+			spawnPointIndex=spawnPointIndex+4;
 		} else if (PlayerPrefs.GetInt ("LevelNumber") == 3) {
-			temp=temp+4;
+			spawnPointIndex=spawnPointIndex+4;
 		} else if (PlayerPrefs.GetInt ("LevelNumber") == 4) {
-			temp=temp+4;
+			spawnPointIndex=spawnPointIndex+4;
 		} else if (PlayerPrefs.GetInt ("LevelNumber") == 5) {
-			temp=temp+4;
+			spawnPointIndex=spawnPointIndex+4;
 		} else if (PlayerPrefs.GetInt ("LevelNumber") == 6) {
-			temp=temp+4;
+			spawnPointIndex=spawnPointIndex+4;
 		} else if (PlayerPrefs.GetInt ("LevelNumber") == 7) {
-			temp=temp+4;
+			spawnPointIndex=spawnPointIndex+4;
 		} else if (PlayerPrefs.GetInt ("LevelNumber") == 8) {
-			temp=temp+4;
+			spawnPointIndex=spawnPointIndex+4;
 		}
 
 		// Find returns null if that spawn point is absent, and this line then throws.
-		transform.position = GameObject.Find ("SpawnPoint" + temp).transform.position;
+		transform.position = GameObject.Find ("SpawnPoint" + spawnPointIndex).transform.position;
 		StartCoroutine(waitAndRun());
 	}
 	
-	private IEnumerator MyMethod(float wait){
+	private IEnumerator Wait(float wait){
 		yield return new WaitForSeconds(wait);
 	}
 	private IEnumerator WaitASec(float waitTime)
@@ -134,7 +134,7 @@ public class EnemyAI : MonoBehaviour {
 		yield return new WaitForSeconds(waitTime);
 		animType = 2.0f;
 	}
-	private IEnumerator WaitASecrendrertwo(float waitTime)
+	private IEnumerator WaitASecAfterAttackTwo(float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
 		animType = 1.0f;
