@@ -12,7 +12,7 @@ public class Manager : MonoBehaviour {
 	public GameObject[] Levels;
 	private int deadZombies=0,ZombieCounter=0,currentLevel,targetZombies;
 	private float gameTime;
-	private bool isUp=false,isAnimRUn,isMissionCompleted=false;
+	private bool isUp=false,isAnimRun,isMissionCompleted=false;
 	public GUIText kills,hint;
 	public GameObject Hint,Weapon;
 	public GUIText bestKills;
@@ -20,7 +20,7 @@ public class Manager : MonoBehaviour {
 	public Slider health;
 	float minutes;
 	float seconds;
-	float miliseconds;
+	float hundredths;
 	// Use this for initialization
 	void Start () {
 
@@ -83,8 +83,8 @@ public class Manager : MonoBehaviour {
 			
 			if(isUp) return;
 			isUp=true;
-			GameObject Fullscreen_ObjVar = new GameObject("Admob Ad");
-			Fullscreen_ObjVar.AddComponent("AdmobInterstitial");
+			GameObject Fullscreen_Ob = new GameObject("Admob Ad");
+			Fullscreen_Ob.AddComponent("AdmobInterstitial");
 			// With timeScale 0, WaitForSeconds coroutines such as hintPopup stop advancing until
 			// it is restored.
 			Time.timeScale=0;
@@ -110,19 +110,19 @@ public class Manager : MonoBehaviour {
 				
 			}
 			
-			// The clock runs only after hintPopup sets isAnimRUn and only while no end screen has
+			// The clock runs only after hintPopup sets isAnimRun and only while no end screen has
 			// been raised.
-			if(!isUp &&isAnimRUn){
+			if(!isUp &&isAnimRun){
 				
 				gameTime-=Time.deltaTime;
 			// For example, gameTime 130.4 gives minutes 2 and seconds 10.
 			minutes = Mathf.Floor(gameTime/60);
 			seconds = Mathf.Floor(gameTime-minutes*60);
 				// This is a display counter that wraps after 99. It is not derived from gameTime.
-				miliseconds += Time.deltaTime * 100;
-				if (miliseconds > 99)
-					miliseconds = 0;
-			time.text= string.Format("{00:00}:{01:00}:{02:00}", minutes, seconds,miliseconds);
+				hundredths += Time.deltaTime * 100;
+				if (hundredths > 99)
+					hundredths = 0;
+			time.text= string.Format("{00:00}:{01:00}:{02:00}", minutes, seconds,hundredths);
 				
 			}
 			
@@ -408,7 +408,7 @@ public class Manager : MonoBehaviour {
 
 	/// <summary>
 	/// Stops the clock, waits 2 s, shows the hint for 5 s, then restarts the clock. If PauseMenu is
-	/// found, isAnimRUn is left as it was.
+	/// found, isAnimRun is left as it was.
 	/// </summary>
 	IEnumerator hintPopup () {
 		if (Application.loadedLevelName == "GamePlay") {
@@ -416,7 +416,7 @@ public class Manager : MonoBehaviour {
 			
 			if(!GameObject.Find("PauseMenu")){
 				
-				isAnimRUn=false;
+				isAnimRun=false;
 				
 				yield return new WaitForSeconds (2);
 				
@@ -427,7 +427,7 @@ public class Manager : MonoBehaviour {
 				
 				Hint.SetActive(false);
 				
-				isAnimRUn=true;
+				isAnimRun=true;
 			}
 			
 
