@@ -300,8 +300,8 @@ public class Timer : MonoBehaviour
 		
 		
 		pause.enabled = false;
-		GameObject a = new GameObject ("InterstitialAds");
-		a.AddComponent ("AdmobInterstitial");
+		GameObject interstitialAds = new GameObject ("InterstitialAds");
+		interstitialAds.AddComponent ("AdmobInterstitial");
 		
 		
 		gameover.SetActiveRecursively (true);
@@ -318,8 +318,8 @@ public class Timer : MonoBehaviour
 		current = totaltime - gameTime;
 		
 		
-		GameObject a = new GameObject ("InterstitialAds");
-		a.AddComponent ("AdmobInterstitial");
+		GameObject interstitialAds = new GameObject ("InterstitialAds");
+		interstitialAds.AddComponent ("AdmobInterstitial");
 	}
 		IEnumerator WaitTime () {
 				yield return new WaitForSeconds (2);
