@@ -36,7 +36,7 @@ public class AdmobInterstitial : MonoBehaviour
 		}
 	}
 
-	public AdmobInterstitial() : base()
+	public AdmobInterstitial()
 	{
 		bol_ = true;
 	}

@@ -87,7 +87,7 @@ public class EnemyAI : MonoBehaviour {
 			bullet=0;
 			isDeath=true;
 			// The corpse must spawn before Reposition moves this zombie away.
-			Instantiate (deadBody,new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), gameObject.transform.rotation);
+			Instantiate (deadBody,gameObject.transform.position, gameObject.transform.rotation);
 			Reposition ();
 			myTransform.LookAt (GameObject.Find ("Player").transform.position);
 		}

@@ -122,7 +122,7 @@ public class Manager : MonoBehaviour {
 				hundredths += Time.deltaTime * 100;
 				if (hundredths > 99)
 					hundredths = 0;
-			time.text= string.Format("{00:00}:{01:00}:{02:00}", minutes, seconds,hundredths);
+			time.text= string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds,hundredths);
 				
 			}
 			
@@ -134,7 +134,7 @@ public class Manager : MonoBehaviour {
 				GameObject Fullscreen_Ob = new GameObject("Admob Ad");
 				Fullscreen_Ob.AddComponent("AdmobInterstitial");
 
-				time.text=String.Format("{00:00}:{01:00}:{02:00}", 0, 0,0);
+				time.text=String.Format("{0:00}:{1:00}:{2:00}", 0, 0,0);
 				LoadMenu(2);
 				Time.timeScale=0;
 				kills=GameObject.FindWithTag("Kill").guiText;
@@ -296,7 +296,7 @@ public class Manager : MonoBehaviour {
 			
 			
 			target.text=deadZombies.ToString()+" / "+targetZombies.ToString();
-			hint.text="Kill  "+targetZombies.ToString()+"   Zombies".ToString();
+			hint.text="Kill  "+targetZombies.ToString()+"   Zombies";
 			
 			
 		}

@@ -210,8 +210,8 @@ public class Timer : MonoBehaviour
 				gameTime -= Time.deltaTime;
 				// Elapsed time so far.
 				remaintime = totaltime - gameTime;
-				text = string.Format ("{00:00}:{01:00}", mi, se);
-				time.text = string.Empty + text;
+				text = string.Format ("{0:00}:{1:00}", mi, se);
+				time.text = text;
 			}
 		} 
 		else 
@@ -237,7 +237,7 @@ public class Timer : MonoBehaviour
 
 					}
 		
-		target.text = string.Empty + cur_target + "/" + totaltarget;
+		target.text = cur_target + "/" + totaltarget;
 		
 
 
